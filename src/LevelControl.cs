@@ -278,8 +278,8 @@ public class LevelControl : MonoBehaviour
     public void CheckWinGame()
     {
         // The clock the pointer lands on is the last one left, so one remaining means all others
-        // were hit.
-        if (CountClock <= 1)
+        // were hit. Survival is never won: it ends only on a miss.
+        if (!suvival && CountClock <= 1)
         {
             LoadWinGame();
         }
