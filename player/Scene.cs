@@ -229,6 +229,8 @@ public class Scene
         foreach (var text in shown.Select(o => o.GetComponent<Text>()).Where(t => t != null)) Console.WriteLine("  " + text.gameObject.name + "=" + text.text);
         var buttons = shown.Select(o => o.GetComponent<Button>()).Where(b => b != null).Select(b => b.gameObject.name + (b.enabled ? "" : "(locked)"));
         Console.WriteLine("  buttons: " + string.Join(" ", buttons));
+        var spinning = shown.Select(o => o.GetComponent<ClockHome>()).FirstOrDefault(c => c != null);
+        if (spinning != null) Console.WriteLine(FormattableString.Invariant($"  ClockHome angle {spinning.transform.eulerAngles.z:0}"));
         if (ui.levelMenu.activeSelf) Console.WriteLine(FormattableString.Invariant($"  pages x={pages.localPosition.x:0.#}"));
         if (!level.gameObject.activeSelf) return;
         for (int i = 0; i < level.transform.childCount; i++)
