@@ -230,8 +230,8 @@ public class Scene
         var buttons = shown.Select(o => o.GetComponent<Button>()).Where(b => b != null).Select(b => b.gameObject.name + (b.enabled ? "" : "(locked)"));
         Console.WriteLine("  buttons: " + string.Join(" ", buttons));
         var spinning = shown.Select(o => o.GetComponent<ClockHome>()).FirstOrDefault(c => c != null);
-        if (spinning != null) Console.WriteLine(FormattableString.Invariant($"  ClockHome angle {spinning.transform.eulerAngles.z:0}"));
-        if (ui.levelMenu.activeSelf) Console.WriteLine(FormattableString.Invariant($"  pages x={pages.localPosition.x:0.#}"));
+        if (spinning != null) Console.WriteLine($"  ClockHome angle {spinning.transform.eulerAngles.z:0}");
+        if (ui.levelMenu.activeSelf) Console.WriteLine($"  pages x={pages.localPosition.x:0.#}");
         if (!level.gameObject.activeSelf) return;
         for (int i = 0; i < level.transform.childCount; i++)
         {
@@ -239,8 +239,8 @@ public class Scene
             if (!child.gameObject.activeSelf) continue;
             Vector3 at = child.transform.position;
             float hand = child.clockData.kim.transform.eulerAngles.z;
-            Console.WriteLine(FormattableString.Invariant($"  clock {i}: {at.x:0.##}, {at.y:0.##} hand {hand:0}") + (child == level.currenClock ? " current" : ""));
+            Console.WriteLine($"  clock {i}: {at.x:0.##}, {at.y:0.##} hand {hand:0}" + (child == level.currenClock ? " current" : ""));
         }
-        if (pont.gameObject.activeSelf) Console.WriteLine(FormattableString.Invariant($"  pointer {pont.transform.position.x:0.##}, {pont.transform.position.y:0.##}"));
+        if (pont.gameObject.activeSelf) Console.WriteLine($"  pointer {pont.transform.position.x:0.##}, {pont.transform.position.y:0.##}");
     }
 }
