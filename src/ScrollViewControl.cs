@@ -21,8 +21,8 @@ public class ScrollViewControl : MonoBehaviour
     // Active 
     private void OnEnable()
     {
-        // Pages are 800 units wide and 20 levels each: level 45 scrolls to -1600, the third page.
-        _rectTran.localPosition = new Vector3((-gameData.currenLevel / 20) * delta,
+        // Pages are 800 units wide and 20 levels each: level 20 stays on the first page, level 45 scrolls to -1600, the third.
+        _rectTran.localPosition = new Vector3((-(gameData.currenLevel - 1) / 20) * delta,
                                                 _rectTran.localPosition.y,
                                                 _rectTran.localPosition.z);
     }

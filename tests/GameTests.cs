@@ -201,6 +201,11 @@ public class GameTests : Play
         scene.Run("drag 300");
         scene.Run("wait 2");
         Assert.InRange(scene.pages.localPosition.x, -0.1f, 0.1f);
+        // The menu opens on the current level's page: level 20 is the last of the first
+        scene.ui.levelMenu.SetActive(false);
+        scene.gameData.currenLevel = 20;
+        scene.ui.ButtonLevelMenu();
+        Assert.Equal(0f, scene.pages.localPosition.x);
     }
 
     [Fact]
