@@ -27,7 +27,7 @@ public class GameTests : Play
     }
 
     [Fact]
-    public void J1_ALevelButtonLoadsItsClocksAndTheTimerCountsDown()
+    public void ALevelButtonLoadsItsClocksAndTheTimerCountsDown()
     {
         var scene = Start("click ButtonLevelMenu", "click Level1", "wait 1");
         Assert.Equal(3, Clocks(scene).Count);
@@ -37,7 +37,7 @@ public class GameTests : Play
     }
 
     [Fact]
-    public void J2_AimedHitsScoreAndTheLastHitWinsTheLevel()
+    public void AimedHitsScoreAndTheLastHitWinsTheLevel()
     {
         var scene = Level1();
         var target = Other(scene);
@@ -54,7 +54,7 @@ public class GameTests : Play
     }
 
     [Fact]
-    public void J3_APointerLeavingTheViewEndsTheLevelAndTapsDoNothing()
+    public void APointerLeavingTheViewEndsTheLevelAndTapsDoNothing()
     {
         var scene = Level1();
         Shoot(scene, 180);
@@ -77,7 +77,7 @@ public class GameTests : Play
     }
 
     [Fact]
-    public void J4_RestartBringsBackEveryClockAndTheTimer()
+    public void RestartBringsBackEveryClockAndTheTimer()
     {
         var scene = Level1();
         AimAt(scene, Other(scene));
@@ -89,7 +89,7 @@ public class GameTests : Play
     }
 
     [Fact]
-    public void J5_NextAfterAWinPlaysTheNextLevel()
+    public void NextAfterAWinPlaysTheNextLevel()
     {
         var scene = Level1();
         Win(scene);
@@ -107,7 +107,7 @@ public class GameTests : Play
     }
 
     [Fact]
-    public void J6_SurvivalRespawnsTheClockLeftAndEndsOnlyOnAMiss()
+    public void SurvivalRespawnsTheClockLeftAndEndsOnlyOnAMiss()
     {
         var scene = Start("click ButtonSuvival");
         for (int hit = 1; hit <= 9; hit++)
@@ -158,7 +158,7 @@ public class GameTests : Play
     }
 
     [Fact]
-    public void J7_TheLevelMenuShowsDonePlayableAndLockedLevels()
+    public void TheLevelMenuShowsDonePlayableAndLockedLevels()
     {
         var scene = new Scene();
         scene.gameData.levelUnlock = 2;
@@ -209,7 +209,7 @@ public class GameTests : Play
     }
 
     [Fact]
-    public void J8_TheSoundButtonTurnsSoundOffAndOn()
+    public void TheSoundButtonTurnsSoundOffAndOn()
     {
         var scene = Start("click ButtonSound", "click ButtonSound");
         Assert.Equal(scene.ui.uiData.Sound, scene.ui.uiData.SoundButton.sprite);
@@ -224,7 +224,7 @@ public class GameTests : Play
     }
 
     [Fact]
-    public void J9_HomeShowsTheTitleWithItsSpinningClock()
+    public void HomeShowsTheTitleWithItsSpinningClock()
     {
         var scene = Start("wait 1");
         Assert.True(scene.ui.uiData.TitGameHome.activeSelf);
@@ -236,7 +236,7 @@ public class GameTests : Play
     }
 
     [Fact]
-    public void J10_TheEditorMenusMakeTheGridAndSaveAndLoadALevel()
+    public void TheEditorMenusMakeTheGridAndSaveAndLoadALevel()
     {
         string level1 = File.ReadAllText(Path.Combine(Application.dataPath, "Resources", "1.json"));
         Application.dataPath = Directory.CreateTempSubdirectory().FullName;

@@ -5,7 +5,7 @@ using Xunit;
 public class SdkTests : Play
 {
     [Fact]
-    public void J11_InitDeliversAnUnconsumedPurchaseOnceAndShowsTheBanner()
+    public void InitDeliversAnUnconsumedPurchaseOnceAndShowsTheBanner()
     {
         PlayerPrefs.SetInt("Golds", 30);
         sdk.acceptPay = true;
@@ -28,7 +28,7 @@ public class SdkTests : Play
     }
 
     [Fact]
-    public void J12_BuyingUnpaidGrantsNothing()
+    public void BuyingUnpaidGrantsNothing()
     {
         var scene = Start("click BuyOneGold");
         Assert.Contains("Pay failed: 100golds was not paid", log.ToString());
@@ -59,7 +59,7 @@ public class SdkTests : Play
     }
 
     [Fact]
-    public void J13_TheTypedProductIsBought()
+    public void TheTypedProductIsBought()
     {
         sdk.acceptPay = true;
         Start("type sword", "click Buy");
@@ -67,7 +67,7 @@ public class SdkTests : Play
     }
 
     [Fact]
-    public void J14_AdsAreShownAndAWatchedVideoGivesTenGolds()
+    public void AdsAreShownAndAWatchedVideoGivesTenGolds()
     {
         var scene = Start("click BannerAd", "click InterstitialAd", "click VideoAd", "click ShowMoreGame");
         Assert.Contains("SDK: interstitial ad shown", log.ToString());
@@ -76,7 +76,7 @@ public class SdkTests : Play
     }
 
     [Fact]
-    public void J15_ExitIsTheGamesOwnUnlessTheSdkOwnsIt()
+    public void ExitIsTheGamesOwnUnlessTheSdkOwnsIt()
     {
         var scene = Start("key Escape");
         Assert.Contains("Escape key was pressed.\nGame exit", log.ToString());
@@ -86,14 +86,14 @@ public class SdkTests : Play
     }
 
     [Fact]
-    public void J16_GoldsSurviveARestart()
+    public void GoldsSurviveARestart()
     {
         Start("click VideoAd");
         Assert.Equal("Golds: 10", Start().Text("GoldText"));
     }
 
     [Fact]
-    public void J17_TheExtraCallsReachTheJavaSideAndItsAnswer()
+    public void TheExtraCallsReachTheJavaSideAndItsAnswer()
     {
         Start("extra1", "extra2 some-key", "extra2");
         Assert.Contains("ExtraAT: ext_method_one", log.ToString());
