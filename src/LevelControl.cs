@@ -44,8 +44,8 @@ public class DataObject
     {
         // Inverse of LevelData packing: (-1, -25) gives -1.25, so negative values round-trip
         // because both parts carry the sign.
-        position = new Vector3(p0 + (float) p1 / 100f, p2 + (float) p3 / 100f, 0f);
-        scale = new Vector3(s0 + (float) s1 / 100f, s2 + (float) s3 / 100f,1f);
+        position = new Vector3(p0 + p1 / 100f, p2 + p3 / 100f, 0f);
+        scale = new Vector3(s0 + s1 / 100f, s2 + s3 / 100f,1f);
     }
 }
 

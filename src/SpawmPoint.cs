@@ -16,7 +16,7 @@ public class SpawmPoint : MonoBehaviour
     {
         // The grid step is the camera half-height divided by deltaPoint, so the grid scales with
         // the view.
-        float point = (float) Camera.main.orthographicSize/deltaPoint;
+        float point = Camera.main.orthographicSize/deltaPoint;
         Points = new List<Vector3>();
         for(int i=0;i<6;i++)
         {
