@@ -93,17 +93,14 @@ public class LevelControl : MonoBehaviour
         // Create data object
         for (int i = 0; i < countChild; i++)
         {
-            LevelData levelData = new LevelData(gameObject.transform.GetChild(i).gameObject.transform);
-            level[i] = levelData;
+            level[i] = new LevelData(transform.GetChild(i));
         }
 
         // Convert to Json
-        JsonData jsonData = JsonMapper.ToJson(level);
+        string json = JsonMapper.ToJson(level);
 
         // SaveFile Data
-        File.WriteAllText(Application.dataPath + "/Resources/"+Level.ToString()+".json", jsonData.ToString());
-
-        return;
+        File.WriteAllText(Application.dataPath + "/Resources/"+Level.ToString()+".json", json);
     }
 
     private void InstantiteObject(int countObject)
@@ -130,10 +127,8 @@ public class LevelControl : MonoBehaviour
     [ContextMenu("GetData")]
     public void GetData()
     {
-        JsonData jsonData;
-
         // Load data from file Json
-        jsonData = JsonMapper.ToObject(Resources.Load<TextAsset>(Level.ToString()).text);
+        JsonData jsonData = JsonMapper.ToObject(Resources.Load<TextAsset>(Level.ToString()).text);
 
         // Number Objectclock deactive
         CountClock      = jsonData.Count;
@@ -150,10 +145,8 @@ public class LevelControl : MonoBehaviour
             DeActiveGameObject(jsonData.Count);
         }
 
-        DataObject dataObject;
         // Update data 
-        int i;
-        for (i = 0; i < jsonData.Count; i++)
+        for (int i = 0; i < jsonData.Count; i++)
         {
 
             // Read     
@@ -169,11 +162,11 @@ public class LevelControl : MonoBehaviour
 
             // init betwwen 2 element:
             // bien thanh dong ho case giua position va scale
-            dataObject = new DataObject(p00, p01, p10, p11, s00, s01, s10, s11);
+            DataObject dataObject = new DataObject(p00, p01, p10, p11, s00, s01, s10, s11);
 
             GameObject target = gameObject.transform.GetChild(i).gameObject;
             target.SetActive(true);
-            target.transform.position = new Vector3(dataObject.position.x, dataObject.position.y, dataObject.position.z);
+            target.transform.position = dataObject.position;
 
             target.transform.localScale = dataObject.scale;
 
