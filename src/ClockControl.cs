@@ -16,20 +16,20 @@ public class ColorClockData
     {
         kim.sprite = spriteTarget[0];
         // Background colors cycle by level: with 4 colors, level 5 reuses index 0.
-        SetCock(colorData.BackGround[(colorData.currenLevel-1) % colorData.BackGround.Length],colorData.Clock);
+        SetColors(colorData.BackGround[(colorData.currenLevel-1) % colorData.BackGround.Length],colorData.Clock);
         intClock.gameObject.SetActive(false);
     }
     public void ActiveLock()
     {
         kim.sprite = spriteTarget[1];
         intClock.gameObject.SetActive(true); 
-        SetCock(colorData.Clock,colorData.ActiveClock);
+        SetColors(colorData.Clock,colorData.ActiveClock);
     }
     /// <summary>
     /// The hand, number face and center take the background color while the rim takes the clock
     /// color, so the hand reads as a cut-out.
     /// </summary>
-    public void SetCock(Color backGroundColor,Color clockColor)
+    public void SetColors(Color backGroundColor,Color clockColor)
     {
         clock.color = clockColor;
         kim.color = backGroundColor;
@@ -46,16 +46,16 @@ public class ClockControl : MonoBehaviour
     public Vector2 randomScale;
     public Vector3 scaleBegin;
     private float _speed;
-    private Animator anima;
+    private Animator animator;
 
     private void Awake()
     {
-        anima = GetComponent<Animator>();
+        animator = GetComponent<Animator>();
     }
     // Update is called once per frame
     void Update()
     {
-        RotationCloc();
+        RotateHand();
     }
 
     public void Restart()
@@ -94,10 +94,10 @@ public class ClockControl : MonoBehaviour
         clockData.DeActiveLock();
         // Runs after DeActiveLock so the hand color set there is replaced by the current scene
         // background.
-        clockData.SetCock(backGroundColor.color,clockData.colorData.Clock);
+        clockData.SetColors(backGroundColor.color,clockData.colorData.Clock);
     }
 
-    private void RotationCloc()
+    private void RotateHand()
     {
         clockData.kim.transform.Rotate(clockData.kim.transform.forward*_speed*Time.deltaTime);
     }
@@ -109,7 +109,7 @@ public class ClockControl : MonoBehaviour
 
     public void StartClock()
     {
-        anima.SetTrigger("start");
+        animator.SetTrigger("start");
         clockData.ActiveLock();
     }
 }
