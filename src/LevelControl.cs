@@ -11,7 +11,7 @@ public class LevelData
     public int[] s = new int[4];
 
     // Convert float to Int
-    private int SetFloatToInt(float val)
+    private int Hundredths(float val)
     {
         // Keeps two decimal places of the fractional part, truncated: 2.347 gives 34. For
         // negatives the sign carries over: -1.25 gives -25.
@@ -19,17 +19,17 @@ public class LevelData
     }
 
     // Convert Vector3 to index
-    private int[] SetVectorToIn2(Vector3 vector)
+    private int[] PackVector(Vector3 vector)
     {
-        return new int[] { (int)vector.x, SetFloatToInt(vector.x),
-                            (int)vector.y, SetFloatToInt(vector.y) };
+        return new int[] { (int)vector.x, Hundredths(vector.x),
+                            (int)vector.y, Hundredths(vector.y) };
     }
 
     // Make
     public LevelData(Transform _transform)
     {
-        p = SetVectorToIn2(_transform.position);
-        s = SetVectorToIn2(_transform.localScale);
+        p = PackVector(_transform.position);
+        s = PackVector(_transform.localScale);
     }
 }
 
@@ -103,7 +103,7 @@ public class LevelControl : MonoBehaviour
         File.WriteAllText(Application.dataPath + "/Resources/"+Level.ToString()+".json", json);
     }
 
-    private void InstantiteObject(int countObject)
+    private void InstantiateClocks(int countObject)
     {
         for (int i = 0; i < countObject; i++)
         {
@@ -111,7 +111,7 @@ public class LevelControl : MonoBehaviour
         }
     }
 
-    private void DeActiveGameObject (int startChild)
+    private void DeactivateChildren (int startChild)
     {
         for (int i = startChild; i < transform.childCount; i++)
         {
@@ -139,10 +139,10 @@ public class LevelControl : MonoBehaviour
         {
             // The pool of child clocks is grown or shrunk to match the file, then child i is
             // filled from entry i.
-            InstantiteObject(jsonData.Count - transform.childCount);
+            InstantiateClocks(jsonData.Count - transform.childCount);
         } else if (jsonData.Count < transform.childCount)
         {
-            DeActiveGameObject(jsonData.Count);
+            DeactivateChildren(jsonData.Count);
         }
 
         // Update data 
@@ -307,7 +307,7 @@ public class LevelControl : MonoBehaviour
     {
         if (_transform.childCount < spawmPoint.active)
         {
-            InstantiteObject(spawmPoint.active - _transform.childCount);
+            InstantiateClocks(spawmPoint.active - _transform.childCount);
         }
 
         for (int i = 0; i< _transform.childCount; i++)
