@@ -9,7 +9,7 @@ public class ScrollViewControl : MonoBehaviour
     private float beginMouse;
 
     private Vector3 newPosition;
-    private int delta = 800;
+    private int pageWidth = 800;
     private bool move;
 
     // Initial
@@ -22,7 +22,7 @@ public class ScrollViewControl : MonoBehaviour
     private void OnEnable()
     {
         // Pages are 800 units wide and 20 levels each: level 20 stays on the first page, level 45 scrolls to -1600, the third.
-        _rectTran.localPosition = new Vector3((-(gameData.currenLevel - 1) / 20) * delta,
+        _rectTran.localPosition = new Vector3((-(gameData.currenLevel - 1) / 20) * pageWidth,
                                                 _rectTran.localPosition.y,
                                                 _rectTran.localPosition.z);
     }
@@ -37,16 +37,16 @@ public class ScrollViewControl : MonoBehaviour
 
         // Snapping is skipped once the view is at or past either end (x >= 0 or x <= -3200), so
         // edge pages are not adjusted on release.
-        if (Input.GetMouseButtonUp(0) && _rectTran.localPosition.x < 0 && _rectTran.localPosition.x > -delta * 4)
+        if (Input.GetMouseButtonUp(0) && _rectTran.localPosition.x < 0 && _rectTran.localPosition.x > -pageWidth * 4)
         {
             if (Input.mousePosition.x < beginMouse)
             {
                 // The int cast truncates toward zero, so from -900 a left swipe goes to -1600 and
                 // a right swipe to -800.
-                newPosition = new Vector3(( (int)(_rectTran.localPosition.x / delta) -1) * delta, _rectTran.localPosition.y, _rectTran.localPosition.z);
+                newPosition = new Vector3(( (int)(_rectTran.localPosition.x / pageWidth) -1) * pageWidth, _rectTran.localPosition.y, _rectTran.localPosition.z);
             } else
             {
-                newPosition = new Vector3(((int)(_rectTran.localPosition.x / delta)) * delta, _rectTran.localPosition.y, _rectTran.localPosition.z);
+                newPosition = new Vector3(((int)(_rectTran.localPosition.x / pageWidth)) * pageWidth, _rectTran.localPosition.y, _rectTran.localPosition.z);
             }
             move = true;
         }
