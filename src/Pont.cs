@@ -12,7 +12,7 @@ public class Pont : MonoBehaviour
     private Transform _transform;
 
     public LevelControl control;
-    private Vector3 beforClock;
+    private Vector3 beforeClock;
     public SoundManager soungMana;
 
 
@@ -43,7 +43,7 @@ public class Pont : MonoBehaviour
         _axis  = currenClock.clockData.kim.transform.up;
         // The clock the pointer leaves is hidden; it only comes back through restart or survival
         // respawn.
-        beforClock = currenClock.gameObject.transform.position;
+        beforeClock = currenClock.gameObject.transform.position;
         currenClock.DestroyClock();
 
     }

@@ -16,14 +16,14 @@ public class SpawmPoint : MonoBehaviour
     {
         // The grid step is the camera half-height divided by deltaPoint, so the grid scales with
         // the view.
-        float point = Camera.main.orthographicSize/deltaPoint;
+        float step = Camera.main.orthographicSize/deltaPoint;
         Points = new List<Vector3>();
         for(int i=0;i<6;i++)
         {
             for (int j=0;j<4;j++)
             {
                 // Builds a 6 by 4 grid centered on the origin, one point per slot in Counts (24).
-                var pos = new Vector3((i -2.5f)*point, (j - 1.5f)*point, 0);
+                var pos = new Vector3((i -2.5f)*step, (j - 1.5f)*step, 0);
                 Points.Add(pos);
             }
         }
